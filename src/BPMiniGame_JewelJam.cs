@@ -258,7 +258,7 @@ namespace BPXNA {
                             // animation. At 75ms of 150 that is a scale of 0.75 and alpha 128. The
                             // draw is centred on the box using a 128-pixel source with origin 64.
                             Single scale = percAnim / 2;
-                            Color tinted = new Color(255, 255, 255, Convert.ToByte(255 - (255 * percAnim)));
+                            Color tinted = new Color(255, 255, 255, Convert.ToInt32(255 - (255 * percAnim)));
                             this.sfcGameWindow.Draw(
                                 this.Colours[box.Colour],
                                 new Vector2(box.X + HalfBoxSize, box.Y + HalfBoxSize),

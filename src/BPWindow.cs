@@ -117,8 +117,8 @@ namespace BPXNA
         public void InitRenderTargets()
         {
             FreeRenderTargets();
-            TargetOuter = new RenderTarget2D(BP.Game.GraphicsDevice, 660, 660, 1, SurfaceFormat.Color, BP.Game.GraphicsDevice.PresentationParameters.MultiSampleType, BP.Game.GraphicsDevice.PresentationParameters.MultiSampleQuality);
-            TargetInner = new RenderTarget2D(BP.Game.GraphicsDevice, 640, 640, 1, SurfaceFormat.Color, BP.Game.GraphicsDevice.PresentationParameters.MultiSampleType, BP.Game.GraphicsDevice.PresentationParameters.MultiSampleQuality);
+            TargetOuter = new RenderTarget2D(BP.Game.GraphicsDevice, 660, 660, false, SurfaceFormat.Color, DepthFormat.None, BP.Game.GraphicsDevice.PresentationParameters.MultiSampleCount, RenderTargetUsage.DiscardContents);
+            TargetInner = new RenderTarget2D(BP.Game.GraphicsDevice, 640, 640, false, SurfaceFormat.Color, DepthFormat.None, BP.Game.GraphicsDevice.PresentationParameters.MultiSampleCount, RenderTargetUsage.DiscardContents);
         }
 
         public void Update(GameTime gameTime)
@@ -147,12 +147,12 @@ namespace BPXNA
 
             // The game draws into the inner target, which is then copied into the outer one with
             // its border.
-            BP.Game.GraphicsDevice.SetRenderTarget(0, TargetInner);
+            BP.Game.GraphicsDevice.SetRenderTarget(TargetInner);
 
             if(WindowType == WindowTypes.MENU)
                 BP.Game.GraphicsDevice.Clear(new Color(215, 215, 255, 32));
             
-            BP.Sprites.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);          
+            BP.Sprites.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);          
             
             // The game is only ticked while playing and while the application has focus, but it is
             // always rendered.
@@ -163,24 +163,24 @@ namespace BPXNA
 
             BP.Sprites.End();
 
-            // The target must be unset before GetTexture can read what was drawn into it.
-            BP.Game.GraphicsDevice.SetRenderTarget(0, null);
-            Sfc = TargetInner.GetTexture();
-            BP.Game.GraphicsDevice.SetRenderTarget(0, TargetOuter);
+            // The target must be unset before what was drawn into it can be read as a texture.
+            BP.Game.GraphicsDevice.SetRenderTarget(null);
+            Sfc = TargetInner;
+            BP.Game.GraphicsDevice.SetRenderTarget(TargetOuter);
 
             if(WindowType == WindowTypes.MENU)
                 BP.Game.GraphicsDevice.Clear(Color.Black);
             else
                 BP.Game.GraphicsDevice.Clear(new Color(0, 0, 30, 220));
 
-            BP.Sprites.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            BP.Sprites.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
             // A 10-pixel offset inside the 660 target leaves a 10-pixel frame on every side.
             BP.Sprites.Draw(Sfc, new Rectangle(10, 10, 640, 640), Color.White);
             BP.Sprites.End();
 
-            BP.Game.GraphicsDevice.SetRenderTarget(0, null);
+            BP.Game.GraphicsDevice.SetRenderTarget(null);
             // Sfc ends up holding the outer, framed image, which is what callers should draw.
-            Sfc = TargetOuter.GetTexture();
+            Sfc = TargetOuter;
         }
 
         /// <summary>

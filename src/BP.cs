@@ -82,7 +82,14 @@ namespace BPXNA
             fntLarge = Content.Load<SpriteFont>("large");
             sfcSelected64 = Content.Load<Texture2D>("selected64");
             sfcWhite = Content.Load<Texture2D>("white");
+            OpenMenus();
+        }
 
+        /// <summary>
+        /// The start: the main menu, and the trial menu over it in trial mode.
+        /// </summary>
+        public void OpenMenus()
+        {
             // With no type, the main menu shows a minigame picked at random.
             OpenWindow(new BPWindow(WindowTypes.MENU, null, Player, OffBottom));
 

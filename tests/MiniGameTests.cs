@@ -167,12 +167,12 @@ namespace BPXNA.Tests
             Play.MoveCursor(timed, 40, pick / 10 * 10, 10);
             Assert.Equal(pick / 10, Play.Get<int>(game, "SelectedRowNum"));
 
-            // At 350 pixels a second, 11 frames of a sixtieth slide the row one 64-pixel gem.
+            // The row slides while Right is held, and the player lets go once the gem that is to
+            // lead the row has come round to its left edge.
+            IList row = (IList)Play.List(game, "Boxes")[pick / 10];
+            object lead = row[(10 - pick % 10) % 10];
             game.SendKeyPress(Keys.Right);
-
-            for(int frame = 0; frame < 11 * (pick % 10); frame++)
-                timed.Update(Play.Frame);
-
+            Play.Until(timed, () => row[0] == lead);
             game.SendKeyRelease(Keys.Right);
             Assert.True(Play.Get<int>(game, "Score") >= 7);
 

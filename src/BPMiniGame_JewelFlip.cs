@@ -21,7 +21,7 @@ namespace BPXNA
             public int DestX;
             public int DestY;
             /// <summary>
-            /// Signed pixel step per tick; zero means the jewel is at rest.
+            /// Signed pixel step per tick; zero when the jewel is at rest or turns from Y to X.
             /// </summary>
             public int Speed;
 
@@ -181,7 +181,7 @@ namespace BPXNA
 
             foreach (BPMiniGame_JewelFlip_Jewel jewel in Gems)
             {
-                if (jewel.Speed != 0)
+                if (jewel.X != jewel.DestX || jewel.Y != jewel.DestY)
                 {
                     if (jewel.Y != jewel.DestY)
                     {
@@ -347,7 +347,7 @@ namespace BPXNA
                         foreach (BPMiniGame_JewelFlip_Jewel gem in Gems)
                         {
                             // Check rect
-                            if (PointOverRect(SelectedPos.X, SelectedPos.Y, gem.X, gem.DestY, 64, 64))
+                            if (PointOverRect(SelectedPos.X, SelectedPos.Y, gem.DestX, gem.DestY, 64, 64))
                             {
                                 if (gem.Removed)
                                 {
@@ -407,13 +407,15 @@ namespace BPXNA
             BP.PlaySound("swoosh_long");
             SelectedGem = null;
 
-            // Destinations are taken from the current X and Y, so a swap started while either
-            // jewel is still moving sets them to mid-slide points.
-            gem1.DestX = gem2.X;
-            gem1.DestY = gem2.Y;
+            // Destinations are swapped rather than taken from the current X and Y, so a jewel
+            // that is still moving goes on to a grid cell.
+            Point dest1 = new Point(gem1.DestX, gem1.DestY);
 
-            gem2.DestX = gem1.X;
-            gem2.DestY = gem1.Y;
+            gem1.DestX = gem2.DestX;
+            gem1.DestY = gem2.DestY;
+
+            gem2.DestX = dest1.X;
+            gem2.DestY = dest1.Y;
 
             if (gem1.DestX < gem1.X || gem1.DestY < gem1.Y)
             {

@@ -410,7 +410,10 @@ namespace BPXNA {
                     if (this.SelectedRow == null)
                         return;
 
-                    for (Int32 i = this.SelectedRow.Count - 1; i >= 0; i--) {
+                    // The loop walks the way the row moves, so a gem that wraps to the other end
+                    // is not visited again and the gems still to visit keep their indices.
+                    for (Int32 n = 0; n < this.SelectedRow.Count; n++) {
+                        Int32 i = moveAmount > 0 ? n : this.SelectedRow.Count - 1 - n;
                         BPMiniGame_JewelJam_Box box = this.SelectedRow[i];
                         box.X += moveAmount;
                         if (box.X <= -BoxSize) {
@@ -419,7 +422,7 @@ namespace BPXNA {
                             this.SelectedRow.Add(box);
                         }
                         else if (box.X >= 639) {
-                            box.X -= 643;
+                            box.X -= 640;
                             this.SelectedRow.RemoveAt(i);
                             this.SelectedRow.Insert(0, box);
                         }
@@ -517,7 +520,7 @@ namespace BPXNA {
                 if (col > 0 && this.Boxes[row][col - 1].Colour == box.Colour && (this.Boxes[row][col - 1].MatchTime == -1)) {
                     totalMatch += this.MatchBox(this.Boxes[row][col - 1], row, col - 1);
                 }
-                if (col < 7 && this.Boxes[row][col + 1].Colour == box.Colour && (this.Boxes[row][col + 1].MatchTime == -1)) {
+                if (col < 9 && this.Boxes[row][col + 1].Colour == box.Colour && (this.Boxes[row][col + 1].MatchTime == -1)) {
                     totalMatch += this.MatchBox(this.Boxes[row][col + 1], row, col + 1);
                 }
                 return totalMatch;

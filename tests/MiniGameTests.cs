@@ -67,25 +67,29 @@ namespace BPXNA.Tests
 
         /// <summary>
         /// Whether the jewel at (column, row) ends beside its own kind once swapped with its
-        /// right-hand neighbour, or that neighbour does.
+        /// neighbour one step away, or that neighbour does.
         /// </summary>
-        static bool JewelFlipMatches(int[,] grid, int column, int row)
+        static bool JewelFlipMatches(int[,] grid, int column, int row, Point step)
         {
-            int[,] swapped = (int[,])grid.Clone();
-            swapped[column, row] = grid[column + 1, row];
-            swapped[column + 1, row] = grid[column, row];
+            Point[] pair = { new Point(column, row), new Point(column + step.X, row + step.Y) };
+            int[,] swapped = JewelFlipSwap(grid, pair[0], pair[1]);
 
-            foreach(int x in new[] { column, column + 1 })
-                foreach(Point step in new[] { new Point(-1, 0), new Point(1, 0), new Point(0, -1), new Point(0, 1) })
+            foreach(Point cell in pair)
+                foreach(Point next in new[] { new Point(-1, 0), new Point(1, 0), new Point(0, -1), new Point(0, 1) }.Select(side => cell + side))
                 {
-                    int nx = x + step.X;
-                    int ny = row + step.Y;
-
-                    if(nx >= 0 && nx < 9 && ny >= 0 && ny < 8 && (nx != column && nx != column + 1 || ny != row) && swapped[nx, ny] == swapped[x, row])
+                    if(next.X >= 0 && next.X < 9 && next.Y >= 0 && next.Y < 8 && !pair.Contains(next) && swapped[next.X, next.Y] == swapped[cell.X, cell.Y])
                         return true;
                 }
 
             return false;
+        }
+
+        static int[,] JewelFlipSwap(int[,] grid, Point first, Point second)
+        {
+            int[,] swapped = (int[,])grid.Clone();
+            swapped[first.X, first.Y] = grid[second.X, second.Y];
+            swapped[second.X, second.Y] = grid[first.X, first.Y];
+            return swapped;
         }
 
         [Fact]
@@ -98,14 +102,14 @@ namespace BPXNA.Tests
 
             foreach(bool matches in new[] { false, true })
             {
-                int cell = Enumerable.Range(0, 72).First(c => c % 9 < 8 && JewelFlipMatches(grid, c % 9, c / 9) == matches);
+                int cell = Enumerable.Range(0, 72).First(c => c % 9 < 8 && JewelFlipMatches(grid, c % 9, c / 9, new Point(1, 0)) == matches);
                 Play.MoveCursor(window, cursor, cell, 9);
                 Play.Press(window, Keys.A, Keys.Right, Keys.A);
                 cursor = cell + 1;
 
                 if(matches)
                 {
-                    (grid[cell % 9, cell / 9], grid[cell % 9 + 1, cell / 9]) = (grid[cell % 9 + 1, cell / 9], grid[cell % 9, cell / 9]);
+                    grid = JewelFlipSwap(grid, new Point(cell % 9, cell / 9), new Point(cell % 9 + 1, cell / 9));
                 }
 
                 Assert.Equal(grid, JewelFlipGrid(game));
@@ -116,6 +120,52 @@ namespace BPXNA.Tests
             Play.Until(window, () => game.MiniGameState == BPMiniGameStates.FINISHED, 30);
             Assert.True(Play.Get<int>(game, "TotalScore") >= 72);
             Assert.True(game.Weight > 0);
+        }
+
+        [Fact]
+        public void JewelFlipSwapsAJewelStillSlidingIntoItsCellAndBothComeToRestOnTheGrid()
+        {
+            BPWindow window;
+            int[,] grid;
+            int cell;
+
+            // A swap with the right-hand neighbour, after which the jewel that slides into that
+            // cell may be swapped with the one below it.
+            do
+            {
+                window = Play.Start(typeof(BPMiniGame_JewelFlip));
+                grid = JewelFlipGrid(window.Game);
+                int[,] first = grid;
+                cell = Enumerable.Range(0, 63).FirstOrDefault(c => c % 9 < 8 && JewelFlipMatches(first, c % 9, c / 9, new Point(1, 0))
+                    && JewelFlipMatches(JewelFlipSwap(first, new Point(c % 9, c / 9), new Point(c % 9 + 1, c / 9)), c % 9 + 1, c / 9, new Point(0, 1)), -1);
+            }
+            while(cell == -1);
+
+            BPMiniGame game = window.Game;
+            Point left = new Point(cell % 9, cell / 9);
+            Point right = new Point(left.X + 1, left.Y);
+            Play.MoveCursor(window, 0, cell, 9);
+            Play.Press(window, Keys.A, Keys.Right, Keys.A);
+            object sliding = Play.List(game, "Gems")[right.X * 8 + right.Y];
+
+            for(int frame = 0; frame < 4; frame++)
+                window.Update(Play.Frame);
+
+            Assert.NotEqual(Play.Get<int>(sliding, "DestX"), Play.Get<int>(sliding, "X"));
+            Play.Press(window, Keys.A, Keys.Down, Keys.A);
+
+            for(int frame = 0; frame < 60; frame++)
+                window.Update(Play.Frame);
+
+            grid = JewelFlipSwap(JewelFlipSwap(grid, left, right), right, new Point(right.X, right.Y + 1));
+            Assert.Equal(grid, JewelFlipGrid(game));
+            IList gems = Play.List(game, "Gems");
+
+            for(int i = 0; i < gems.Count; i++)
+            {
+                Assert.Equal(9 + i / 8 * 70, Play.Get<int>(gems[i], "X"));
+                Assert.Equal(9 + i % 8 * 70, Play.Get<int>(gems[i], "Y"));
+            }
         }
 
         static int[,] JewelJamGrid(BPMiniGame game)
@@ -173,6 +223,11 @@ namespace BPXNA.Tests
             object lead = row[(10 - pick % 10) % 10];
             game.SendKeyPress(Keys.Right);
             Play.Until(timed, () => row[0] == lead);
+
+            // The gem that has just wrapped round to the front stays 64 pixels before the next.
+            for(int column = 1; column < 10; column++)
+                Assert.InRange(Play.Get<float>(row[column], "X") - Play.Get<float>(row[0], "X"), column * 64 - 0.5f, column * 64 + 0.5f);
+
             game.SendKeyRelease(Keys.Right);
             Assert.True(Play.Get<int>(game, "Score") >= 7);
 
@@ -182,6 +237,27 @@ namespace BPXNA.Tests
                 return game.MiniGameState == BPMiniGameStates.FINISHED;
             }, 130);
             Assert.Equal(BPMiniGameStates.PLAYING, marathon.Game.MiniGameState);
+        }
+
+        [Fact]
+        public void JewelJamScoresTheWholeGroupUpToTheLastColumn()
+        {
+            BPWindow window = Play.Start(typeof(BPMiniGame_JewelJam));
+            BPMiniGame game = window.Game;
+            window.Update(Play.Frame);
+            Play.Until(window, () => !Play.Get<bool>(game, "Locked"));
+            IList rows = Play.List(game, "Boxes");
+
+            // No two gems side by side match, but for a run of three down column 7 whose last gem
+            // has one of its kind beside it in column 8.
+            for(int row = 0; row < 8; row++)
+                for(int column = 0; column < 10; column++)
+                    Play.Set(((IList)rows[row])[column], "Colour", column == 7 && row >= 5 || column == 8 && row == 7 ? 7 : (row + 2 * column) % 7);
+
+            int score = Play.Get<int>(game, "Score");
+            // Letting go of Right checks the rows for matches, and costs a point.
+            Play.Press(window, Keys.Right);
+            Assert.Equal(score + 16 - 1, Play.Get<int>(game, "Score"));
         }
 
         static List<int>[] MarbleDropFrame(BPMiniGame game)

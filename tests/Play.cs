@@ -42,6 +42,14 @@ namespace BPXNA.Tests
             return (T)owner.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
 
+        /// <summary>
+        /// Sets a field that the minigame keeps private, to lay out a board.
+        /// </summary>
+        public static void Set(object owner, string name, object value)
+        {
+            owner.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).SetValue(owner, value);
+        }
+
         public static IList List(object owner, string name)
         {
             return Get<IList>(owner, name);

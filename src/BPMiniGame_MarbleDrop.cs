@@ -104,7 +104,7 @@ namespace BPXNA
                 SelectedPos++;
             }
 
-            if (key == Keys.A)
+            if (key == Keys.A && GameFinishTime == 0)
             {
                 switch (SelectedPos)
                 {
@@ -220,6 +220,7 @@ namespace BPXNA
             // Each marble sits 60 pixels above the one below: the first lands at y 499, the fourth
             // at 499 - 3 * 60 = 319.
             MarbleOrder[MarblePosition].DestPos = new Vector2(xoffset, 499 - (playerlist.Count * 60));
+            MarbleOrder[MarblePosition].StartPos = MarbleOrder[MarblePosition].Pos;
             MarbleOrder[MarblePosition].AnimPos = 0.0f;
             // Records the type before the index advances, so the column list and MarbleOrder stay
             // in the same drop order.

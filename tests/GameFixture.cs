@@ -1,5 +1,4 @@
 using System;
-using BPXNA;
 using Xunit;
 
 namespace BPXNA.Tests

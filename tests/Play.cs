@@ -3,7 +3,6 @@ using System.Collections;
 using System.Diagnostics;
 using System.Reflection;
 using System.Threading;
-using BPXNA;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Xunit;

@@ -344,20 +344,20 @@ namespace BPXNA
         /// </summary>
         void GenerateBoard()
         {
-            List<int> marbles2 = new List<int>();
+            List<int> columns = new List<int>();
 
             // Four of each column number 1 to 4, so after the shuffle every column gets exactly
             // four marbles.
             for (int i = 1; i < 5; i++)
             {
-                marbles2.Add(i);
-                marbles2.Add(i);
-                marbles2.Add(i);
-                marbles2.Add(i);
+                columns.Add(i);
+                columns.Add(i);
+                columns.Add(i);
+                columns.Add(i);
             }
 
             // Now shuffle so we aren't organised!
-            ShuffleList(marbles2);
+            ShuffleList(columns);
 
             for (int marble = 0; marble < 16; marble++)
             {
@@ -381,7 +381,7 @@ namespace BPXNA
 
                 MarbleOrder.Add(marbleobj);
 
-                switch (marbles2[marble])
+                switch (columns[marble])
                 {
                     case 1: OriginalFirstCol.Add(type); break;
                     case 2: OriginalSecondCol.Add(type); break;

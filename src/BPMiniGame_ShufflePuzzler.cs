@@ -173,12 +173,12 @@ namespace BPXNA
         /// </summary>
         private void TrySwap(int clicked, int pos1, int pos2, int pos3, int pos4)
         {
-            BPMiniGame_ShufflePuzzler_Item item0 = FindTexture2DWithPos(clicked);
-            BPMiniGame_ShufflePuzzler_Item item1 = FindTexture2DWithPos(pos1);
-            BPMiniGame_ShufflePuzzler_Item item2 = FindTexture2DWithPos(pos2);
+            BPMiniGame_ShufflePuzzler_Item item0 = FindItemWithPos(clicked);
+            BPMiniGame_ShufflePuzzler_Item item1 = FindItemWithPos(pos1);
+            BPMiniGame_ShufflePuzzler_Item item2 = FindItemWithPos(pos2);
             // A -1 cell matches no item, so the lookup returns null and that neighbour is skipped.
-            BPMiniGame_ShufflePuzzler_Item item3 = FindTexture2DWithPos(pos3);
-            BPMiniGame_ShufflePuzzler_Item item4 = FindTexture2DWithPos(pos4);
+            BPMiniGame_ShufflePuzzler_Item item3 = FindItemWithPos(pos3);
+            BPMiniGame_ShufflePuzzler_Item item4 = FindItemWithPos(pos4);
 
             if(item1 != null && item1.ProperPosition == 8)
             {
@@ -210,7 +210,7 @@ namespace BPXNA
         /// <summary>
         /// Returns the piece now occupying the cell, or null when none does.
         /// </summary>
-        private BPMiniGame_ShufflePuzzler_Item FindTexture2DWithPos(int pos)
+        private BPMiniGame_ShufflePuzzler_Item FindItemWithPos(int pos)
         {
             for(int i = 0; i < Items.Count; i++)
             {

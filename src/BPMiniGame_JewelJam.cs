@@ -57,15 +57,15 @@ namespace BPXNA {
             this.Colours.Add(BP.Game.Content.Load<Texture2D>("gem8"));
             // Each row holds 10 gems, 640 pixels across, so a row fills the window width and wraps
             // at 640.
-            for (Int32 g = 0; g < 8; g++) {
+            for (Int32 row = 0; row < 8; row++) {
                 List<BPMiniGame_JewelJam_Box> line = new List<BPMiniGame_JewelJam_Box>();
-                for (Int32 i = 0; i < 10; i++) {
+                for (Int32 col = 0; col < 10; col++) {
                     BPMiniGame_JewelJam_Box box = new BPMiniGame_JewelJam_Box();
-                    box.X = i * BoxSize;
+                    box.X = col * BoxSize;
                     // Gems start one box above the screen and fall to DestY in Tick. For example,
                     // row 3 lands at 10 + 3*64 = 202.
                     box.Y = -BoxSize;
-                    box.DestY = 10 + g * BoxSize;
+                    box.DestY = 10 + row * BoxSize;
                     // RandomRange is called with an upper bound of Count-1 and the result indexes
                     // Colours, so that bound is treated as inclusive here.
                     box.Colour = this.RandomRange(0, this.Colours.Count - 1);
@@ -202,7 +202,7 @@ namespace BPXNA {
             BPMiniGame_JewelJam_Box box;
             // TickCount is a 32-bit millisecond counter. MatchTime uses the same clock, so the
             // difference between them is the animation age.
-            int nowOffset = Environment.TickCount;
+            int now = Environment.TickCount;
             foreach (List<BPMiniGame_JewelJam_Box> line in Boxes) {
                 // Gem X is reset to the grid position from the list index, except for the row
                 // being dragged. List order is what defines position, and X only carries drag
@@ -247,7 +247,7 @@ namespace BPXNA {
                     }
                     else {
                         // Draw the magical box disappy thing.
-                        Int32 timeDiff = nowOffset - box.MatchTime;
+                        Int32 timeDiff = now - box.MatchTime;
                         // After DisappearSpeed milliseconds the gem is no longer drawn. Tick
                         // removes it on the same schedule.
                         if (timeDiff <= this.DisappearSpeed) {
@@ -338,14 +338,14 @@ namespace BPXNA {
                 BPMiniGame_JewelJam_Box box;
                 // Any gem whose match began more than DisappearSpeed milliseconds ago is due for
                 // removal.
-                Int32 now = Environment.TickCount - this.DisappearSpeed;
+                Int32 removeBefore = Environment.TickCount - this.DisappearSpeed;
                 Boolean allFinished = true;
                 // Rows and columns are scanned from the end so the RemoveAt and Insert calls below
                 // do not shift indices that are still to be visited.
-                for (Int32 x = this.Boxes.Count - 1; x >= 0; x--) {
-                    List<BPMiniGame_JewelJam_Box> line = this.Boxes[x];
-                    for (Int32 y = line.Count - 1; y >= 0; y--) {
-                        box = line[y];
+                for (Int32 row = this.Boxes.Count - 1; row >= 0; row--) {
+                    List<BPMiniGame_JewelJam_Box> line = this.Boxes[row];
+                    for (Int32 col = line.Count - 1; col >= 0; col--) {
+                        box = line[col];
                         if (box.MatchTime != -1) {
                             allFinished = false;
                         }
@@ -360,26 +360,26 @@ namespace BPXNA {
                                 box.YSpeed = 0;
                             }
                         }
-                        if (box.MatchTime != -1 && box.MatchTime < now) {
+                        if (box.MatchTime != -1 && box.MatchTime < removeBefore) {
                             // Remove this box and move everything in this line down one.
-                            line.RemoveAt(y);
+                            line.RemoveAt(col);
                             // Each gem above the removed one moves down one row in the same
                             // column, and its DestY is updated so it falls into place.
-                            for (Int32 x2 = x - 1; x2 >= 0; x2--) {
-                                BPMiniGame_JewelJam_Box tempBox = this.Boxes[x2][y];
-                                this.Boxes[x2].RemoveAt(y);
-                                this.Boxes[x2 + 1].Insert(y, tempBox);
-                                tempBox.DestY = 10 + ((x2 + 1) * BoxSize);
+                            for (Int32 above = row - 1; above >= 0; above--) {
+                                BPMiniGame_JewelJam_Box tempBox = this.Boxes[above][col];
+                                this.Boxes[above].RemoveAt(col);
+                                this.Boxes[above + 1].Insert(col, tempBox);
+                                tempBox.DestY = 10 + ((above + 1) * BoxSize);
                             }
                             // Draw a new box in at the top.
                             BPMiniGame_JewelJam_Box newBox = new BPMiniGame_JewelJam_Box();
-                            newBox.X = y * BoxSize;
+                            newBox.X = col * BoxSize;
                             newBox.Y = -BoxSize;
                             newBox.DestY = 10;
                             newBox.Colour = this.RandomRange(0, this.Colours.Count - 1);
                             // A new random gem enters row 0 above the screen, which keeps every
                             // row at 10 gems.
-                            this.Boxes[0].Insert(y, newBox);
+                            this.Boxes[0].Insert(col, newBox);
                         }
                     }
                 }

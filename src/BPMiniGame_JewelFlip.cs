@@ -274,25 +274,25 @@ namespace BPXNA
         /// </summary>
         private bool GemMatches(BPMiniGame_JewelFlip_Jewel gem1, BPMiniGame_JewelFlip_Jewel gem2)
         {
-            int i = gem1.GemType;
-            int j = Gems.IndexOf(gem2);
+            int gemtype = gem1.GemType;
+            int position = Gems.IndexOf(gem2);
 
             // Check using DivRem
             int remain = 0;
             // x is the column and remain the row of gem2's cell.
-            int x = DivRem(j, 8, out remain);
+            int x = DivRem(position, 8, out remain);
 
             // Check left (- 8)
-            if (x > 0 && AutoSubstituteGem(j - 8, gem1, gem2).GemType == i) return true;
+            if (x > 0 && AutoSubstituteGem(position - 8, gem1, gem2).GemType == gemtype) return true;
 
             // Check right (+ 8)
-            if (x < 8 && AutoSubstituteGem(j + 8, gem1, gem2).GemType == i) return true;
+            if (x < 8 && AutoSubstituteGem(position + 8, gem1, gem2).GemType == gemtype) return true;
 
             // Check up (- 1)
-            if (remain > 0 && AutoSubstituteGem(j - 1, gem1, gem2).GemType == i) return true;
+            if (remain > 0 && AutoSubstituteGem(position - 1, gem1, gem2).GemType == gemtype) return true;
 
             // Check down (+ 1)
-            if (remain < 7 && AutoSubstituteGem(j + 1, gem1, gem2).GemType == i) return true;
+            if (remain < 7 && AutoSubstituteGem(position + 1, gem1, gem2).GemType == gemtype) return true;
 
             return false;
         }

@@ -175,7 +175,7 @@ namespace BPXNA
 
         public void ShuffleList<T>(ref T[] list)
         {
-            ShuffleList((IList<T>)list);
+            ShuffleList(list);
         }
 
         public int DivRem(int dividend, int divisor, out int remainder)

@@ -114,7 +114,7 @@ namespace BPXNA
             // Time counts against the score even after X is pressed, until the scoring finishes.
             TimePassed = DateTime.Now.Subtract(TimeStarted);
             // Half the total score, -1 for each 8 seconds they played
-            return BPMiniGame.MinMax(Convert.ToInt32(TotalScore / 2) - Convert.ToInt32(TimePassed.TotalSeconds / 8));
+            return BPMiniGame.MinMax(TotalScore / 2 - Convert.ToInt32(TimePassed.TotalSeconds / 8));
         }
 
         public override void MiniGameRender(GameTime gameTime)

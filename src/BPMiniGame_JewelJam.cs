@@ -11,8 +11,8 @@ namespace BPXNA {
     /// between input handlers and Tick.
     /// </summary>
     public class BPMiniGame_JewelJam : BPMiniGame {
-        private const int BoxSize = 0x40;
-        private const int HalfBoxSize = 0x20;
+        private const int BoxSize = 64;
+        private const int HalfBoxSize = 32;
 
         /// <summary>
         /// Loaded in a field initializer, so the content must be available when the object is
@@ -175,7 +175,7 @@ namespace BPXNA {
         }
 
         public override Int32 GetWeight() {
-            return BPMiniGame.MinMax(Convert.ToInt32(this.Score / 10));
+            return BPMiniGame.MinMax(this.Score / 10);
         }
 
         public override void SetMarathon() {
@@ -253,7 +253,7 @@ namespace BPXNA {
                         if (timeDiff <= this.DisappearSpeed) {
                             // In here we do all the disappy animation stuff.
                             // We'll make it so it scales, and fades out with alpha.
-                            Single percAnim = (Single)timeDiff / (Single)this.DisappearSpeed;
+                            Single percAnim = (Single)timeDiff / this.DisappearSpeed;
                             // The scale goes from 0.5 to 1.0 and alpha goes from 255 to 0 over the
                             // animation. At 75ms of 150 that is a scale of 0.75 and alpha 128. The
                             // draw is centred on the box using a 128-pixel source with origin 64.
@@ -306,7 +306,7 @@ namespace BPXNA {
                 if (this.TimePassed.Seconds < 10) {
                     this.sfcGameWindow.DrawString(
                         BP.fntLarge,
-                        (this.TimePassed.Minutes + (":0" + this.TimePassed.Seconds)),
+                        this.TimePassed.Minutes + ":0" + this.TimePassed.Seconds,
                         new Vector2(520, 570),
                         Color.White);
                     // This is checked only inside the under-10-seconds branch. A remaining time of
@@ -320,7 +320,7 @@ namespace BPXNA {
                 else {
                     this.sfcGameWindow.DrawString(
                         BP.fntLarge,
-                        (this.TimePassed.Minutes + (":" + this.TimePassed.Seconds)),
+                        this.TimePassed.Minutes + ":" + this.TimePassed.Seconds,
                         new Vector2(520, 570),
                         Color.White);
                 }

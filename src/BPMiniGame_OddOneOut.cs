@@ -269,10 +269,9 @@ namespace BPXNA
             int CardType = 1;
             int Done = 0;
 
-            Point point0 = TempCoordinates[0];
             BPMiniGame_OddOneOut_Item Item0 = new BPMiniGame_OddOneOut_Item();
-            Item0.X = point0.X;
-            Item0.Y = point0.Y;
+            Item0.X = TempCoordinates[0].X;
+            Item0.Y = TempCoordinates[0].Y;
             Item0.CardType = 0;
             Items.Add(Item0);
 

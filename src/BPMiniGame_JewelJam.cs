@@ -91,7 +91,7 @@ namespace BPXNA {
                     lock (this.LockObj) {
                         this.Locked = true;
                         // This gives the row's sub-box offset from the grid, in the range -63 to
-                        // 63. The truncation to an integer drops any fractional part of X.
+                        // 63. X is first rounded to the nearest whole number.
                         Single normalised = Convert.ToInt32(this.SelectedRow[0].X) % BoxSize;
                         if (normalised != 0) {
                             Int32 MoveSize = 0;

@@ -270,7 +270,8 @@ namespace BPXNA
         }
 
         /// <summary>
-        /// Check if gem2 can fit into the place after swapping gem1 and gem2s positions.
+        /// Checks whether gem1, once swapped into gem2's cell, would sit next to a jewel of its own
+        /// type.
         /// </summary>
         private bool GemMatches(BPMiniGame_JewelFlip_Jewel gem1, BPMiniGame_JewelFlip_Jewel gem2)
         {
